@@ -1,0 +1,7 @@
+public enum TimeRecordStatus
+{
+    Normal,
+    Penalty,  // +2 seconds
+    DNF,      // Did not finish
+    None      // No record
+}
