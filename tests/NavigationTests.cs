@@ -15,7 +15,12 @@ public class NavigationTests : SceneTest
 {
     public NavigationTests()
     {
-        // The navigation starts empty, as in a new process.
+        ResetNavigation();
+    }
+
+    // The navigation starts empty, as in a new process.
+    internal static void ResetNavigation()
+    {
         foreach (var type in new[] { typeof(PageNavigation), typeof(PopupNavigation) })
         {
             foreach (var field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
