@@ -271,13 +271,14 @@ public class TimeRecordData
         var entries = _timeWrapper.GetSelectedGroup().entries;
         for (int i = startIndex + 1; i <= index; ++i)
         {
-            // Ties keep the earliest index. A single DNF has float.MaxValue, so it is dropped as
-            // the max; a second DNF makes the result DNF.
+            // Ties keep the earliest index for the min and the latest for the max, so two solves
+            // are dropped even when all times are equal. A single DNF has float.MaxValue, so it is
+            // dropped as the max; a second DNF makes the result DNF.
             if (entries[i].time < entries[minIndex].time)
             {
                 minIndex = i;
             }
-            if (entries[i].time > entries[maxIndex].time)
+            if (entries[i].time >= entries[maxIndex].time)
             {
                 maxIndex = i;
             }

@@ -89,6 +89,14 @@ public class RecordsTests : SceneTest
     }
 
     [Fact]
+    public void AverageOfEqualTimesStillDropsTwoSolves()
+    {
+        var records = NewRecords(10, 10, 10, 10, 10);
+
+        Assert.Equal("10.00", records.GetNewestAo5().ToString());
+    }
+
+    [Fact]
     public void DeletingARecordRecomputesTheStatisticsAfterIt()
     {
         var records = NewRecords(10, 11, 12, 13, 20);
