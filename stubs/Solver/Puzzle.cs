@@ -1,6 +1,5 @@
 // Stand-in for the scrambler (net.gnehzr.tnoodle): random face turns, no face twice in a row.
 using System;
-using System.Linq;
 
 namespace net.gnehzr.tnoodle.scrambles
 {

@@ -161,7 +161,6 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        public string name { get; internal set; }
     }
 
     public static class SceneManager
@@ -178,7 +177,7 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
                     go.DestroyNow();
             }
-            sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single);
+            sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
         }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         UnityAction<T0> m_Calls;
 
         public void AddListener(UnityAction<T0> call) => m_Calls += call;
-        public void RemoveListener(UnityAction<T0> call) => m_Calls -= call;
         public void Invoke(T0 arg0) => m_Calls?.Invoke(arg0);
     }
 }

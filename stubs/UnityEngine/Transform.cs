@@ -22,11 +22,7 @@ namespace UnityEngine
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalRotation.eulerAngles;
-            set => m_LocalRotation = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles => m_LocalRotation.eulerAngles;
 
         public Vector3 position
         {
@@ -56,8 +52,6 @@ namespace UnityEngine
         }
 
         public int childCount => m_Children.Count;
-
-        public Transform GetChild(int index) => m_Children[index];
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {

@@ -32,19 +32,12 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<Vector3> m_Positions = new List<Vector3>();
-        readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount => m_Positions.Count;
-        public int currentIndexCount => m_Indices.Count;
 
-        public void Clear()
-        {
-            m_Positions.Clear();
-            m_Indices.Clear();
-        }
+        public void Clear() => m_Positions.Clear();
 
         public void AddVert(Vector3 position, Color color, Vector2 uv0) => m_Positions.Add(position);
-        public void AddTriangle(int idx0, int idx1, int idx2) => m_Indices.AddRange(new[] { idx0, idx1, idx2 });
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -66,8 +59,6 @@ namespace UnityEngine.UI
             vh.AddVert(new Vector2(r.x, r.y + r.height), color, new Vector2(0, 1));
             vh.AddVert(new Vector2(r.x + r.width, r.y + r.height), color, new Vector2(1, 1));
             vh.AddVert(new Vector2(r.x + r.width, r.y), color, new Vector2(1, 0));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
         }
     }
 
