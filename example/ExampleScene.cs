@@ -123,27 +123,17 @@ public static class ExampleScene
         return new string(facelets);
     }
 
-    /// <summary>
-    /// The face of the cube that a direction points to, in U R F D L B order.
-    /// </summary>
-    public static int FaceOf(Vector3 direction)
+    // The face of the cube that a direction points to, in U R F D L B order.
+    static int FaceOf(Vector3 direction)
     {
         return Enumerable.Range(0, 6).OrderByDescending(f => Vector3.Dot(direction, s_normals[f])).First();
     }
 
     // Rows and columns as the face is seen from outside, as the facelet numbering has them.
-    public static int FaceletIndex(Vector3 position, int face)
+    static int FaceletIndex(Vector3 position, int face)
     {
         int x = Mathf.RoundToInt(position.x), y = Mathf.RoundToInt(position.y), z = Mathf.RoundToInt(position.z);
         var (col, row) = new[] { (x, z), (z, y), (x, y), (x, -z), (-z, y), (-x, y) }[face];
         return face * 9 + (1 - row) * 3 + col + 1;
-    }
-
-    /// <summary>
-    /// The colour that starts on a face, by its letter.
-    /// </summary>
-    public static CubeColorData ColorOfFace(CubeSkinData skin, char face)
-    {
-        return skin.facetColors["URFDLB".IndexOf(face)];
     }
 }

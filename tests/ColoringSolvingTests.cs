@@ -19,6 +19,9 @@ public class ColoringSolvingTests : SceneTest
         return (block.GetHitSticker(hit.point), block);
     }
 
+    // The skin's colours start on the faces in U R F D L B order.
+    CubeColorData ColorOfFace(char face) => Skin.facetColors["URFDLB".IndexOf(face)];
+
     // Paints every edge and corner sticker with the colour of the face that facelets name.
     void Paint(string facelets)
     {
@@ -26,7 +29,7 @@ public class ColoringSolvingTests : SceneTest
         {
             foreach (var sticker in block.Stickers)
             {
-                sticker.FillColor(ExampleScene.ColorOfFace(Skin, facelets[(int)sticker.facetPosition]), block.GetMeshRenderer());
+                sticker.FillColor(ColorOfFace(facelets[(int)sticker.facetPosition]), block.GetMeshRenderer());
             }
         }
     }
@@ -43,9 +46,9 @@ public class ColoringSolvingTests : SceneTest
         // The top left corner of the front face, hit from the front and from above.
         var (front, block) = HitSticker(new Vector3(-2, 2, -10), Vector3.forward);
         var materials = block.GetMeshRenderer().sharedMaterials;
-        front.FillColor(ExampleScene.ColorOfFace(Skin, 'R'), block.GetMeshRenderer());
+        front.FillColor(ColorOfFace('R'), block.GetMeshRenderer());
         var (top, _) = HitSticker(new Vector3(-2.5f, 10, -2.5f), -Vector3.up);
-        top.FillColor(ExampleScene.ColorOfFace(Skin, 'D'), block.GetMeshRenderer());
+        top.FillColor(ColorOfFace('D'), block.GetMeshRenderer());
 
         var facelets = Coloring.GetFacelets();
         Assert.Equal('R', facelets[(int)CubeFacet.F1]);
