@@ -50,17 +50,13 @@ namespace DG.Tweening
         }
 
         // Moves time on; true once the tween has ended.
-        internal bool Step(float dt)
+        internal virtual bool Step(float dt)
         {
             m_Elapsed += dt;
             if (m_Elapsed < m_Delay)
                 return false;
             float t = m_Duration <= 0 ? 1 : Math.Min(1, (m_Elapsed - m_Delay) / m_Duration);
-            if (!m_Started)
-            {
-                m_Started = true;
-                Begin();
-            }
+            BeginOnce();
             if (t >= 1)
             {
                 Finish();
@@ -72,13 +68,18 @@ namespace DG.Tweening
 
         internal virtual void Finish()
         {
+            BeginOnce();
+            Apply(1);
+            m_OnComplete?.Invoke();
+        }
+
+        void BeginOnce()
+        {
             if (!m_Started)
             {
                 m_Started = true;
                 Begin();
             }
-            Apply(1);
-            m_OnComplete?.Invoke();
         }
 
         internal abstract void Begin();
@@ -141,7 +142,7 @@ namespace DG.Tweening
             m_Tweens.Enqueue(tween);
         }
 
-        internal bool StepSequence(float dt)
+        internal override bool Step(float dt)
         {
             while (m_Tweens.Count > 0 && m_Tweens.Peek().Step(dt))
             {
@@ -196,8 +197,7 @@ namespace DG.Tweening
                     continue;
                 }
                 float dt = tween.m_IndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
-                bool ended = tween is Sequence sequence ? sequence.StepSequence(dt) : tween.Step(dt);
-                if (ended)
+                if (tween.Step(dt))
                     s_active.Remove(tween);
             }
         }

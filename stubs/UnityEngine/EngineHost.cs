@@ -1,10 +1,8 @@
 // Stand-in for the engine (UnityEngine): what the host does. It runs frames, feeds input for the
 // next frame, loads a scene and lets the host read what a frame logged and drew.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -72,9 +70,7 @@ namespace UnityEngine
                 behaviour.Call("Update");
             foreach (var (owner, coroutine) in s_coroutines.ToList())
             {
-                if (owner == null || !owner.gameObject.activeInHierarchy)
-                    s_coroutines.Remove((owner, coroutine));
-                else if (!StepCoroutine(coroutine))
+                if (owner == null || !owner.gameObject.activeInHierarchy || !StepCoroutine(coroutine))
                     s_coroutines.Remove((owner, coroutine));
             }
             foreach (var behaviour in ActiveBehaviours())
