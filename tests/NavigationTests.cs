@@ -104,6 +104,7 @@ public class NavigationTests : SceneTest
         PageNavigation.GoBackToFirstPage();
         Assert.False(Shown(b) || Shown(c));
         Assert.True(PageNavigation.IsFirstPage(a));
+        Assert.True(Interactable(a));
     }
 
     [Fact]
@@ -114,6 +115,8 @@ public class NavigationTests : SceneTest
         a.Open();
         var background = PersistentCanvas.Instance.GetComponentInChildren<PopupBackground>();
         Assert.Equal(a.transform.GetSiblingIndex() - 1, background.transform.GetSiblingIndex());
+        var rect = ((RectTransform)background.transform).rect;
+        Assert.Equal((Screen.width, Screen.height), ((int)rect.width, (int)rect.height));
         Assert.False(Interactable(a));
         RunFrames(16);
         Assert.True(Interactable(a));
@@ -141,6 +144,16 @@ public class NavigationTests : SceneTest
         Assert.False(UIPopupBehaviour.HasOpeningPopup());
         RunFrames(16);
         Assert.False(background.IsShown());
+
+        // Brought back while its out-animation runs, a popup ends shown over the background.
+        a.Open();
+        RunFrames(16);
+        c.OpenImmediately();
+        RunFrames(1, 1f / 16);
+        c.Close(false);
+        RunFrames(16);
+        Assert.True(Shown(a) && Interactable(a) && background.IsShown());
+        Assert.Equal(a.transform.GetSiblingIndex() - 1, background.transform.GetSiblingIndex());
     }
 
     [Fact]

@@ -136,11 +136,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The anchored position is the local x and y; the rect is sizeDelta around the centre.
+    /// The anchored position is the local x and y; the rect is sizeDelta plus the anchors' share
+    /// of the parent's rect, around the centre. A root canvas covers the screen.
     /// </summary>
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -148,6 +151,17 @@ namespace UnityEngine
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
 
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+        public Rect rect
+        {
+            get
+            {
+                if (m_Parent == null && GetComponent<Canvas>() != null)
+                    return new Rect(-Screen.width / 2f, -Screen.height / 2f, Screen.width, Screen.height);
+                var parentRect = m_Parent is RectTransform parent ? parent.rect : new Rect();
+                float width = sizeDelta.x + (anchorMax.x - anchorMin.x) * parentRect.width;
+                float height = sizeDelta.y + (anchorMax.y - anchorMin.y) * parentRect.height;
+                return new Rect(-width / 2, -height / 2, width, height);
+            }
+        }
     }
 }

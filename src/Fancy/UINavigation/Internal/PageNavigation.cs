@@ -166,6 +166,8 @@ namespace Fancy.UINavigation.Internal
                 var historyPage = s_history.Pop();
                 historyPage.Hide(false);
             }
+            if (s_history.Count > 0)
+                s_history.Peek().SetCovered(false);
         }
 
         public static UIPageBehaviour GetPageOnTop()

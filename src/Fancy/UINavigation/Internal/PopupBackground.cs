@@ -19,6 +19,10 @@ namespace Fancy.UINavigation.Internal
             var background = backgroundObj.AddComponent<PopupBackground>();
             background._image = backgroundObj.AddComponent<Image>();
             background._image.color = Color.clear;
+            var rect = background._image.rectTransform;
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
             PersistentCanvas.Instance.AddChild(backgroundObj);
             backgroundObj.SetActive(false);
             return background;

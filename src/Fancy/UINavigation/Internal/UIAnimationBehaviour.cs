@@ -41,8 +41,6 @@ namespace Fancy.UINavigation.Internal
         internal void Show(bool animated)
         {
             OnContentWillShow();
-            // Activated before the animation starts so the tween acts on a visible object.
-            gameObject.SetActive(true);
 
             if (_runningAnimation != null)
             {
@@ -51,6 +49,10 @@ namespace Fancy.UINavigation.Internal
                 _runningAnimation.Kill();
                 _runningAnimation = null;
             }
+
+            // Activated after the kill, whose completed hide deactivates it, and before the
+            // animation starts so the tween acts on a visible object.
+            gameObject.SetActive(true);
 
             if (animated && inAnimation != null)
             {
