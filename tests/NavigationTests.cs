@@ -217,10 +217,10 @@ public class NavigationTests : SceneTest
     [Fact]
     public void ScaleAnimationsScaleSplitAndFade()
     {
+        // The default ease passes the end value half way and comes back.
         var scaleIn = Animated<UIAnimScaleIn>();
-        scaleIn.ease = DG.Tweening.Ease.Linear;
         var group = scaleIn.GetComponent<CanvasGroup>();
-        Assert.Equal(new[] { "0.5 1", "end 1 1", "1 1" }, Run(scaleIn, () => scaleIn.transform.localScale.y.ToString("0.#") + " " + group.alpha.ToString("0.#")));
+        Assert.Equal(new[] { "1.09 1", "end 1 1", "1 1" }, Run(scaleIn, () => scaleIn.transform.localScale.y.ToString("0.##") + " " + group.alpha.ToString("0.#")));
 
         // The out fade starts when half the time is left; x goes first when split.
         var scaleOut = Animated<UIAnimScaleOut>();
@@ -231,6 +231,14 @@ public class NavigationTests : SceneTest
         var transform = scaleOut.transform;
         Assert.Equal(new[] { "0 1 1", "end 0 0 0", "1 1 1" }, Run(scaleOut, () =>
             transform.localScale.x.ToString("0.#") + " " + transform.localScale.y.ToString("0.#") + " " + group.alpha.ToString("0.#")));
+
+        // Split, the time left when x ends goes on to y: 0.25 s ends on the fifth frame of 0.06 s.
+        var split = Animated<UIAnimScaleIn>();
+        split.splitScale = true;
+        bool ended = false;
+        split.StartAnimation(split.transform, split.GetComponent<CanvasGroup>(), () => ended = true);
+        RunFrames(5, 0.06f);
+        Assert.True(ended);
     }
 
     [Fact]

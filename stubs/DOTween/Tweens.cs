@@ -27,6 +27,8 @@ namespace DG.Tweening
         internal TweenCallback m_OnComplete;
         internal object m_Target;
         internal bool m_Nested;
+        // The part of the last step's time that came after the end.
+        internal float m_Leftover;
         float m_Elapsed;
         bool m_Started;
 
@@ -59,6 +61,7 @@ namespace DG.Tweening
             BeginOnce();
             if (t >= 1)
             {
+                m_Leftover = m_Elapsed - m_Delay - m_Duration;
                 Finish();
                 return true;
             }
@@ -123,7 +126,8 @@ namespace DG.Tweening
         }
 
         internal override void Begin() => m_Start = m_Getter();
-        internal override void Apply(float t) => m_Setter(t >= 1 ? m_End : m_Lerp(m_Start, m_End, t));
+        // An eased value may pass the ends; only the end itself is set exactly.
+        internal override void Apply(float t) => m_Setter(t == 1 ? m_End : m_Lerp(m_Start, m_End, t));
     }
 
     /// <summary>
@@ -144,11 +148,9 @@ namespace DG.Tweening
 
         internal override bool Step(float dt)
         {
+            // A tween that ends mid-step hands the rest of the step to the next one.
             while (m_Tweens.Count > 0 && m_Tweens.Peek().Step(dt))
-            {
-                m_Tweens.Dequeue();
-                dt = 0;
-            }
+                dt = m_Tweens.Dequeue().m_Leftover;
             if (m_Tweens.Count > 0)
                 return false;
             m_OnComplete?.Invoke();
