@@ -45,10 +45,9 @@ public class CubeTouchInput : MonoBehaviour {
 		{
 			if (Input.GetMouseButtonDown(0))
 			{
-				// The button state comes from mouse input, but the position is read from the first
-				// touch. GetTouch(0) throws when no touch is active, so this path requires a touch
-				// device.
-				_touchStartPosition = Input.GetTouch(0).position;
+				// Button and position both come from mouse input, which follows the first touch
+				// on a touch device.
+				_touchStartPosition = Input.mousePosition;
 
 				//Cast a ray from camera position to frustum plane
 				RaycastHit hit;
@@ -70,7 +69,7 @@ public class CubeTouchInput : MonoBehaviour {
 			}
 			else
 			{
-				Vector2 screenPos = Input.GetTouch(0).position;
+				Vector2 screenPos = Input.mousePosition;
 				Vector2 delta = screenPos - _touchStartPosition;
 
 				// Until the drag passes the screen threshold it keeps checking each frame, using

@@ -232,9 +232,11 @@ public class NavigationTests : SceneTest
         Assert.Equal(new[] { "0 1 1", "end 0 0 0", "1 1 1" }, Run(scaleOut, () =>
             transform.localScale.x.ToString("0.#") + " " + transform.localScale.y.ToString("0.#") + " " + group.alpha.ToString("0.#")));
 
-        // Split, the time left when x ends goes on to y: 0.25 s ends on the fifth frame of 0.06 s.
+        // Split, the time left when x ends goes on to y: 0.25 s ends on the fifth frame of 0.06 s,
+        // on unscaled time, so also while the game is paused.
         var split = Animated<UIAnimScaleIn>();
         split.splitScale = true;
+        Time.timeScale = 0;
         bool ended = false;
         split.StartAnimation(split.transform, split.GetComponent<CanvasGroup>(), () => ended = true);
         RunFrames(5, 0.06f);

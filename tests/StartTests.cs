@@ -46,6 +46,7 @@ public class StartTests : SceneTest
     {
         LoadExample();
 
+        // The stand-in's pointer is a mouse, with no touch screen.
         Program.Drag(new Vector2(800, 700), new Vector2(1100, 700));
         RunUntilTurned();
 

@@ -111,6 +111,7 @@ public class UIPiecesTests : SceneTest
         var canvas = new GameObject("Page Canvas");
         var page = new GameObject("Page").AddComponent<UIPageBehaviour>();
         page.transform.SetParent(canvas.transform);
+        page.gameObject.SetActive(false);
         int pageShown = 0;
         page.onPageDidShow.AddListener(() => pageShown++);
         canvas.AddComponent<UITestCanvas>();
@@ -121,6 +122,7 @@ public class UIPiecesTests : SceneTest
         canvas = new GameObject("Popup Canvas");
         var popup = new GameObject("Popup").AddComponent<UIPopupBehaviour>();
         popup.transform.SetParent(canvas.transform);
+        popup.gameObject.SetActive(false);
         int popupShown = 0;
         popup.onPopupDidShow.AddListener(() => popupShown++);
         canvas.AddComponent<UITestCanvas>();

@@ -112,22 +112,17 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => Input.s_keysDown.Add(key);
 
         /// <summary>
-        /// One pointer, seen as touch 0 and mouse button 0 at once, as on a touch device.
+        /// One pointer, the mouse and its button 0, as on a desktop with no touch screen.
         /// </summary>
         public static void PointerDown(Vector2 position)
         {
             Input.s_pointer = position;
-            Input.s_pointerActive = true;
             Input.s_mouseDown = true;
         }
 
         public static void PointerMove(Vector2 position) => Input.s_pointer = position;
 
-        public static void PointerUp()
-        {
-            Input.s_pointerActive = false;
-            Input.s_mouseUp = true;
-        }
+        public static void PointerUp() => Input.s_mouseUp = true;
 
         /// <summary>
         /// Drops what PlayerPrefs holds in memory, so that it reads the saved file again, as a new

@@ -51,30 +51,19 @@ namespace UnityEngine
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }
 
-    public struct Touch
-    {
-        public Vector2 position { get; internal set; }
-    }
-
     /// <summary>
-    /// What the host fed for this frame: keys pressed and one pointer.
+    /// What the host fed for this frame: keys pressed and the mouse.
     /// </summary>
     public static class Input
     {
         internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
         internal static Vector2 s_pointer;
-        internal static bool s_pointerActive, s_mouseDown, s_mouseUp;
+        internal static bool s_mouseDown, s_mouseUp;
 
+        public static Vector3 mousePosition => s_pointer;
         public static bool GetKeyDown(KeyCode key) => s_keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && s_mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_mouseUp;
-
-        public static Touch GetTouch(int index)
-        {
-            if (index != 0 || !(s_pointerActive || s_mouseUp))
-                throw new ArgumentException("Index out of bounds.");
-            return new Touch { position = s_pointer };
-        }
 
         internal static void EndFrame()
         {
@@ -85,7 +74,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            s_pointerActive = false;
+            s_pointer = Vector2.zero;
         }
     }
 

@@ -110,7 +110,8 @@ namespace Fancy.UINavigation.DOAnimations
                 var yTween = target.DOScale(isIn ? MAX_SCALE : MIN_SCALE, remainDuration)
                     .SetEase(ease).SetUpdate(true);
 
-                _tween = DOTween.Sequence()
+                // A sequence runs its tweens on its own update, so it takes SetUpdate(true) too.
+                _tween = DOTween.Sequence().SetUpdate(true)
                     .Append(xTween)
                     .Append(yTween)
                     .OnComplete(() =>

@@ -6,11 +6,11 @@ namespace Fancy.UINavigation.Test
     {
         /// <summary>
         /// Preview helper: shows the first child page and makes it the first page, or else shows
-        /// the first popup, without animation.
+        /// the first popup, without animation. Hidden (inactive) children are found too.
         /// </summary>
         void Awake()
         {
-            var page = GetComponentInChildren<UIPageBehaviour>();
+            var page = GetComponentInChildren<UIPageBehaviour>(true);
             if(page != null) {
                 if(page.GetComponent<UIFirstPage>() == null) {
                     page.gameObject.AddComponent<UIFirstPage>();
@@ -20,7 +20,7 @@ namespace Fancy.UINavigation.Test
                 return;
             }
 
-            var popup = GetComponentInChildren<UIPopupBehaviour>();
+            var popup = GetComponentInChildren<UIPopupBehaviour>(true);
             if(popup != null) {
                 popup.Show(false);
                 return;
