@@ -129,10 +129,10 @@ public class CubeClip
             }
             else
             {
-                var token_2 = token.Substring(0, 2);
-                builder.Append(token_2);
+                var prefix = token.Substring(0, 2);
+                builder.Append(prefix);
                 builder.Append(SEPERATER);
-                builder.Append(token_2);
+                builder.Append(prefix);
             }
             builder.Append(SEPERATER);
         }

@@ -134,11 +134,10 @@ public class TimeRecordData
     {
         _timeWrapper.GetSelectedGroup().entries.RemoveAt(index);
 
-        // Index of the last element, not a count.
-        int countBeforeDeletion = _mo3List.Count - 1;
-        _mo3List.RemoveAt(countBeforeDeletion);
-        _ao5List.RemoveAt(countBeforeDeletion);
-        _ao12List.RemoveAt(countBeforeDeletion);
+        int lastIndex = _mo3List.Count - 1;
+        _mo3List.RemoveAt(lastIndex);
+        _ao5List.RemoveAt(lastIndex);
+        _ao12List.RemoveAt(lastIndex);
 
         // Adjust all Ao5/Ao12 after the delete index
         int count = _mo3List.Count;

@@ -74,7 +74,7 @@ namespace Fancy.UINavigation.Internal
         {
             // Copies scaler settings from any scaler in the scene so persistent UI scales like
             // scene UI; otherwise uses the current screen size as reference.
-            var roodCanvas = GameObject.FindObjectOfType<CanvasScaler>();
+            var sceneScaler = GameObject.FindObjectOfType<CanvasScaler>();
 
             GameObject persistentCanvasObj = new GameObject("Persistent Canvas");
 
@@ -82,14 +82,14 @@ namespace Fancy.UINavigation.Internal
             canvas.renderMode = RenderMode.ScreenSpaceOverlay;
             CanvasScaler scaler = persistentCanvasObj.AddComponent<CanvasScaler>();
             persistentCanvasObj.AddComponent<GraphicRaycaster>();
-            if(roodCanvas == null) {
+            if(sceneScaler == null) {
 				scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
 				scaler.referenceResolution = new Vector2(Screen.width, Screen.height);
             } else {
-                scaler.uiScaleMode = roodCanvas.uiScaleMode;
-                scaler.referenceResolution = roodCanvas.referenceResolution;
-                scaler.matchWidthOrHeight = roodCanvas.matchWidthOrHeight;
-                scaler.screenMatchMode = roodCanvas.screenMatchMode;
+                scaler.uiScaleMode = sceneScaler.uiScaleMode;
+                scaler.referenceResolution = sceneScaler.referenceResolution;
+                scaler.matchWidthOrHeight = sceneScaler.matchWidthOrHeight;
+                scaler.screenMatchMode = sceneScaler.screenMatchMode;
             }
 
             // Adding the component runs Awake, which assigns the instance.
