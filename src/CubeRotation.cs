@@ -119,25 +119,25 @@ public class CubeRotation : MonoBehaviour
     /// </summary>
     public void Shuffle()
     {
-        var Q = new ShuffleQueue<CubeOperation>();
-        Q.Add(CubeOperation.R, 2);
-        Q.Add(CubeOperation.Ri, 2);
-        Q.Add(CubeOperation.U, 2);
-        Q.Add(CubeOperation.Ui, 2);
-        Q.Add(CubeOperation.F, 2);
-        Q.Add(CubeOperation.Fi, 2);
-        Q.Add(CubeOperation.L, 2);
-        Q.Add(CubeOperation.Li, 2);
-        Q.Add(CubeOperation.D, 2);
-        Q.Add(CubeOperation.Di, 2);
-        Q.Add(CubeOperation.B, 2);
-        Q.Add(CubeOperation.Bi, 2);
+        var queue = new ShuffleQueue<CubeOperation>();
+        queue.Add(CubeOperation.R, 2);
+        queue.Add(CubeOperation.Ri, 2);
+        queue.Add(CubeOperation.U, 2);
+        queue.Add(CubeOperation.Ui, 2);
+        queue.Add(CubeOperation.F, 2);
+        queue.Add(CubeOperation.Fi, 2);
+        queue.Add(CubeOperation.L, 2);
+        queue.Add(CubeOperation.Li, 2);
+        queue.Add(CubeOperation.D, 2);
+        queue.Add(CubeOperation.Di, 2);
+        queue.Add(CubeOperation.B, 2);
+        queue.Add(CubeOperation.Bi, 2);
 
         for (int i = 0; i < 12; i++)
         {
             // Every RotateByOperation call returns false while a turn or the view tween is
             // running. Calling Shuffle mid-animation therefore silently skips moves.
-            RotateByOperation(Q.GetNext(), false);
+            RotateByOperation(queue.GetNext(), false);
         }
     }
 

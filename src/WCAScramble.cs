@@ -8,19 +8,19 @@ using net.gnehzr.tnoodle.scrambles;
 /// </summary>
 public class WCAScramble {
     public static readonly WCAScramble instance = new WCAScramble();
-    private static readonly Random _r = new Random();
+    private static readonly Random s_random = new Random();
 
     private Puzzle[] _puzzles;
     private WCAPuzzleType _currentType;
 
     public string GetScrambleString() {
-        return GetCurrentPuzzle().GenerateWcaScramble(_r);
+        return GetCurrentPuzzle().GenerateWcaScramble(s_random);
     }
 
     public CubeOperation[] GetScrambleOperations() {
         // The scramble is split on single spaces. Every token has to be a move string that
         // CubeUtils can map.
-        var parts = GetCurrentPuzzle().GenerateWcaScramble(_r).Split(' ');
+        var parts = GetCurrentPuzzle().GenerateWcaScramble(s_random).Split(' ');
         var ops = new CubeOperation[parts.Length];
         for (var i = 0; i < ops.Length; i++) {
             ops[i] = CubeUtils.GetOperationWithWcaMoveString(parts[i]);
